@@ -67,6 +67,7 @@ public class GameTests
         Assert.Equal(Game.GameState.Game, TheGame.state);
         Do("key Escape", "click Menu");
         Assert.Equal("MainMenu", Engine.scene);
+        Assert.Equal(1f, MusicPlayer.Instance.audioSource.volume);
     }
 
     [Fact]
@@ -153,6 +154,7 @@ public class GameTests
         Open("Loading");
         Player.Satiety = 0.2f;
         Player.Health = 50;
+        var food = Engine.Find<Food>().Single();
         Do("move 5 0");
         Assert.Equal(0.8f, Player.Satiety, 3);
         Assert.Equal(60f, Player.Health, 3);
@@ -160,6 +162,7 @@ public class GameTests
         Do("move 0 0", "move 5 0");
         Assert.Equal(1, Printed("sound: food"));
         Assert.Empty(Engine.Find<Food>());
+        Assert.False(food.Eat());
     }
 
     [Fact]
