@@ -95,6 +95,7 @@ public class UISounds : MonoBehaviour
 		if(Instance == null)
 		{
 			Instance = this;
+			Init();
 			DontDestroyOnLoad(gameObject);
 		}
 	}

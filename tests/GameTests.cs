@@ -231,4 +231,14 @@ public class GameTests
         Player.GetHit(150);
         Assert.Equal(1, Engine.log.Count(l => l.StartsWith("sound: ") && !l.StartsWith("sound: music")));
     }
+
+    [Fact]
+    public void ASoundObjectPlacedInTheSceneWakesFirstAndPlays()
+    {
+        Open("Loading");
+        var placed = new GameObject("Sounds").AddComponent<UISounds>();
+        placed.audioSource = placed.gameObject.AddComponent<AudioSource>();
+        UISounds.PlaySound("food");
+        Assert.Equal(1, Printed("sound: food"));
+    }
 }

@@ -158,7 +158,7 @@ namespace Survival
                                     (transform.position.z - walkTargetPos.z) * (transform.position.z - walkTargetPos.z); ;
                             // The walk ends only after the timer has run out and the animal is
                             // also near the target. If it never gets close, it keeps walking.
-                            if (waitWalkTimer < 0.0f && targetDist < attackDistanceMin)
+                            if (waitWalkTimer < 0.0f && targetDist < attackDistanceMin * attackDistanceMin)
                             {
                                 Wait();
                             }
