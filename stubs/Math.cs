@@ -79,6 +79,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float PI = (float)Math.PI;
+
         public static float Clamp(float value, float min, float max) => Math.Min(Math.Max(value, min), max);
         public static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Max(float a, float b) => Math.Max(a, b);

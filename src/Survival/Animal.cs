@@ -137,7 +137,7 @@ namespace Survival
                                 // The angle is uniform in 0..2π and the radius uniform in
                                 // 0..walkRadius. With walkRadius 10, angle π/2 and radius 4, the
                                 // target is startPos + (4, 0, 0).
-                                float angle = Random.Range(0.0f, 6.28318548f);
+                                float angle = Random.Range(0.0f, Mathf.PI * 2);
                                 targetDist = Random.Range(0.0f, walkRadius);
                                 walkTargetPos = startPos + new Vector3(targetDist * Mathf.Sin(angle), 0, targetDist * Mathf.Cos(angle));
                                 Walk();
@@ -155,7 +155,7 @@ namespace Survival
                             // Squared distance in the horizontal plane only, so height differences
                             // do not affect arrival.
                             targetDist = (transform.position.x - walkTargetPos.x) * (transform.position.x - walkTargetPos.x) +
-                                    (transform.position.z - walkTargetPos.z) * (transform.position.z - walkTargetPos.z); ;
+                                    (transform.position.z - walkTargetPos.z) * (transform.position.z - walkTargetPos.z);
                             // The walk ends only after the timer has run out and the animal is
                             // also near the target. If it never gets close, it keeps walking.
                             if (waitWalkTimer < 0.0f && targetDist < attackDistanceMin * attackDistanceMin)
