@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class Ebanner : MonoBehaviour
 {
-    public Ebanner()
-    {
-    }
-
     public void GoToMarket()
     {
         Game.Instance.ebanner.SetActive(false);
