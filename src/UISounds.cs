@@ -17,7 +17,6 @@ public class UISounds : MonoBehaviour
 	{
 		var obj = GameObject.Instantiate(Resources.Load<GameObject>("UISounds"));
 		Instance = obj.GetComponent<UISounds>();
-		Instance.Init();
 
 		DontDestroyOnLoad(obj);
 	}
